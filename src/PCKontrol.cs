@@ -741,7 +741,7 @@ internal class PCKontrol
         }
         foreach (ManagementObject o in Q(@"root\cimv2", "SELECT * FROM Win32_SystemEnclosure"))
         {
-            uint[] ct = null; try { ct = (uint[])o["ChassisTypes"]; } catch { }
+            ushort[] ct = null; try { ct = (ushort[])o["ChassisTypes"]; } catch { }
             if (ct != null && ct.Length > 0)
             {
                 uint t = ct[0];
