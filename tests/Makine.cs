@@ -4,6 +4,10 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Xunit;
+
+// Yuk testi siniflari (3 ve 5 dk) yan yana kossun
+[assembly: CollectionBehavior(MaxParallelThreads = 8)]
 
 // Bir testin kendi stand-in makinesi: STUB_MACHINE klasoru (wmi.txt, nvml.txt,
 // PhysicalDrive<N>), PCKontrol.exe'yi mono ile bu klasorde calistirir.
