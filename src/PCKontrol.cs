@@ -895,7 +895,7 @@ internal class PCKontrol
             string yer = (S(o,"DeviceLocator") + " " + S(o,"BankLabel")).ToUpperInvariant();
             // A/B ayrimi: "CHANNEL A" / "CHANNEL B" veya "DIMM 0"/"DIMM 1" yazan makineler var
             string kanal = "?";
-            if (yer.Contains("CHANNELA") || yer.Contains("CHANNEL A") || yer.Contains("DIMM 0") || yer.Contains("DIMMA")) kanal = "A";
+            if (yer.Contains("CHANNELA") || yer.Contains("CHANNEL A") || (yer.Contains("DIMM 0") && !yer.Contains("CHANNEL")) || yer.Contains("DIMMA")) kanal = "A";
             else if (yer.Contains("CHANNELB") || yer.Contains("CHANNEL B") || yer.Contains("DIMM 1") || yer.Contains("DIMMB")) kanal = "B";
             if (!kanallar.Contains(kanal)) kanallar.Add(kanal);
         }

@@ -79,10 +79,10 @@ public class SistemIslemciBellekTests
         Assert.Contains("   !  Bosta sicaklik yuksek (80 C)\n", oyun.Rapor);
     }
 
-    static string Modul(int gb, int hiz, int tip, string yer)
+    static string Modul(int gb, int hiz, int tip, string yer, string banka = "BANK 0")
     {
         return I("Win32_PhysicalMemory", "uint64 Capacity = " + gb * 1073741824L, "uint32 ConfiguredClockSpeed = " + hiz, "uint32 SMBIOSMemoryType = " + tip,
-            "string Manufacturer = Samsung", "string DeviceLocator = " + yer, "string BankLabel = BANK 0");
+            "string Manufacturer = Samsung", "string DeviceLocator = " + yer, "string BankLabel = " + banka);
     }
 
     const string IkiSlot = "[root\\cimv2 Win32_PhysicalMemoryArray]\nuint16 MemoryDevices = 2\n";
@@ -94,6 +94,10 @@ public class SistemIslemciBellekTests
         Assert.Contains("  Modul 1        : 8 GB  3200 MHz  Samsung  [ChannelA-DIMM0]\n  Modul 2        : 8 GB  3200 MHz  Samsung  [ChannelB-DIMM0]\n", m.Rapor);
         Assert.Contains("  Toplam         : 16 GB  DDR4  /  2 modul  (2 slot)\n  OZET           : 2 x 8 GB DDR4-3200  -  Dual Channel (cift kanal)\n", m.Rapor);
         Assert.Contains("sorun bulunamadi", m.Rapor);
+
+        // iki modul de DIMM 0, kanal BankLabel'da
+        Makine amd = new Makine(Modul(8, 3200, 26, "DIMM 0", "P0 CHANNEL A") + Modul(8, 3200, 26, "DIMM 0", "P0 CHANNEL B") + IkiSlot).Calistir();
+        Assert.Contains("2 x 8 GB DDR4-3200  -  Dual Channel (cift kanal)\n", amd.Rapor);
     }
 
     [Fact]
