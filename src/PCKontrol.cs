@@ -1273,7 +1273,7 @@ internal class PCKontrol
         BandCetveli(bDurum);
         Console.WriteLine(); Rapor.Add("");
 
-        string acikl = (bUyg < bSag && bSag >= 3) ? "Cihazda ariza bulunmadi. Puani dusuren sey " + AmacAd + " icin yetersiz donanim." : BandAciklama(bDurum);
+        string acikl = (bUyg < bSag && bSag >= 3 && Kritik.Count == 0) ? "Cihazda ariza bulunmadi. Puani dusuren sey " + AmacAd + " icin yetersiz donanim." : BandAciklama(bDurum);
         Console.ForegroundColor = BandRenk(bDurum);
         Console.WriteLine("     SONUC:  " + BandHarf(bDurum) + "  ·  " + BandAd(bDurum));
         Console.WriteLine("     " + acikl);

@@ -43,8 +43,12 @@ public class BaslangicVeSonucTests
         Assert.Contains("     DONANIM SAGLIGI  : [################....]  78/100  B IYI\n", m.Rapor);
         Assert.Contains("     AMACA UYGUNLUK   : [#############.......]  65/100  C ORTA   (Unity / yazilim gelistirme)\n", m.Rapor);
         Assert.Contains("     PUAN BANDI:\n      .....  .....  ..... [#####] .....  ..... \n       F      E      D      C      B      A    \n      0-24  25-44", m.Rapor);
-        Assert.Contains("     SONUC:  C  -  ORTA\n     Cihazda ariza bulunmadi. Puani dusuren sey Unity / yazilim gelistirme icin yetersiz donanim.\n     (Donanim daha iyi durumda;", m.Rapor);
+        Assert.Contains("     SONUC:  C  -  ORTA\n     Belirgin eksikler var. Fiyata yansimasi gerekir.\n     (Donanim daha iyi durumda;", m.Rapor);
         Assert.Contains("     SONUC:  C  ·  ORTA", m.Cikti);
+
+        // kritik bulgu yoksa dusuk puanin sebebi amaca uygunluk diye yazilir
+        Makine yetersiz = new Makine(I("Win32_PhysicalMemory", "uint64 Capacity = 8589934592")).Calistir();
+        Assert.Contains("     SONUC:  B  -  IYI\n     Cihazda ariza bulunmadi. Puani dusuren sey Unity / yazilim gelistirme icin yetersiz donanim.\n", yetersiz.Rapor);
     }
 
     [Fact]
