@@ -145,7 +145,7 @@ internal class PCKontrol
                 byte[] log = new byte[512];
                 Marshal.Copy(new IntPtr(buf.ToInt64() + 8 + dataOff), log, 0, Math.Min(512, dataLen));
 
-                Func<int, ulong> u6 = (int off) => {
+                Func<int, ulong> u64 = (int off) => {
                     ulong v = 0;
                     for (int i = 0; i < 8; i++) v |= ((ulong)log[off + i]) << (8 * i);
                     return v;
@@ -157,13 +157,13 @@ internal class PCKontrol
                 r.YedekAlan          = log[3];
                 r.YedekEsik          = log[4];
                 r.KullanilanYuzde    = log[5];
-                r.OkunanTB           = u6(32) * 512000.0 / 1024 / 1024 / 1024 / 1024;
-                r.YazilanTB          = u6(48) * 512000.0 / 1024 / 1024 / 1024 / 1024;
-                r.AcilisSayisi       = u6(112);
-                r.CalismaSaati       = u6(128);
-                r.GuvensizKapanma    = u6(144);
-                r.MedyaHatasi        = u6(160);
-                r.HataKaydi          = u6(176);
+                r.OkunanTB           = u64(32) * 512000.0 / 1024 / 1024 / 1024 / 1024;
+                r.YazilanTB          = u64(48) * 512000.0 / 1024 / 1024 / 1024 / 1024;
+                r.AcilisSayisi       = u64(112);
+                r.CalismaSaati       = u64(128);
+                r.GuvensizKapanma    = u64(144);
+                r.MedyaHatasi        = u64(160);
+                r.HataKaydi          = u64(176);
                 r.Ok = true;
             }
             finally { Marshal.FreeHGlobal(buf); }
@@ -426,8 +426,8 @@ internal class PCKontrol
         double acpiMax = 0;
         bool kesildi = false;
 
-        DateTime bitis = DateTime.Now;
-        while ((DateTime.Now - bitis).TotalSeconds < saniye)
+        DateTime baslangic = DateTime.Now;
+        while ((DateTime.Now - baslangic).TotalSeconds < saniye)
         {
             Thread.Sleep(2000);
 
@@ -454,7 +454,7 @@ internal class PCKontrol
                 }
             }
 
-            int kalan = saniye - (int)(DateTime.Now - bitis).TotalSeconds;
+            int kalan = saniye - (int)(DateTime.Now - baslangic).TotalSeconds;
             System.Console.Write(
                 "\r  " + kalan.ToString().PadLeft(3) + " sn kaldi | CPU " +
                 frek.ToString("0") + " MHz" +
@@ -1014,9 +1014,9 @@ internal class PCKontrol
                 if (fail.ContainsKey(key) && fail[key]) Ariza(60, "DISK " + diskSay + " SMART ARIZA UYARISI VERIYOR - disk olmek uzere", true);
 
                 bool ssd = model.ToUpperInvariant().Contains("SSD");
-                for (int off = 0; off < 30; off++)
+                for (int sira = 0; sira < 30; sira++)
                 {
-                    int p = 2 + off * 12;
+                    int p = 2 + sira * 12;
                     if (p + 11 >= v.Length) break;
                     int id = v[p];
                     if (id == 0) continue;
