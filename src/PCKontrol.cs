@@ -220,7 +220,7 @@ internal class PCKontrol
         try { nvmlDeviceGetCurrPcieLinkGeneration(NvGpu, out pciGen); }      catch { }
         try { nvmlDeviceGetCurrPcieLinkWidth(NvGpu, out pciW); }             catch { }
         NvMem mem; ulong vramMB = 0;
-        try { if (nvmlDeviceGetMemoryInfo(NvGpu, out mem)==0) vramMB = (ulong)(mem.Total/1024/1024); } catch { }
+        try { if (nvmlDeviceGetMemoryInfo(NvGpu, out mem)==0) vramMB = mem.Total/1024/1024; } catch { }
 
         Console.WriteLine();
         Rapor.Add("");
@@ -900,9 +900,9 @@ internal class PCKontrol
             if (!kanallar.Contains(kanal)) kanallar.Add(kanal);
         }
         // Iki farkli kanal bulunduysa ya da kanal ayirt edilemeyip iki+ modul varsa cift kanal sayilir.
-        bool cift = kanallar.Count(k => k != "?") >= 2 || (kanallar.Contains("?") && !(modul < 2));
+        bool cift = kanallar.Count(k => k != "?") >= 2 || (kanallar.Contains("?") && modul >= 2);
         string mod = modul>=2 && cift ? "Dual Channel (cift kanal)" : "Single Channel (tek kanal)";
-        W("  OZET           : " + (modul>0 ? modul + " x " + GB(total/(ulong)modul) : "?") + " " + (tip=="" ? "" : tip) + (hizlar.Count>0 ? "-" + hizlar.Min() : "") + "  -  " + mod,
+        W("  OZET           : " + (modul>0 ? modul + " x " + GB(total/(ulong)modul) : "?") + " " + tip + (hizlar.Count>0 ? "-" + hizlar.Min() : "") + "  -  " + mod,
           (modul>=2 && cift) ? ConsoleColor.Green : ConsoleColor.Yellow);
         if (modul == 1 && slotlar > 1) Not("Tek modul takili, ikinci slot bos - TEK KANAL calisiyor. Entegre grafikte %20-30, Unity derlemede belirgin kayip. Ayni boyutta ikinci modul takmak ucuz bir hizlandirma.");
         if (hizlar.Count > 1 && hizlar.Distinct().Count() > 1) Not("RAM modulleri farkli hizlarda - hepsi en yavasin hizina duser");
