@@ -45,7 +45,7 @@ internal class PCKontrol
     [DllImport("nvml.dll", EntryPoint="nvmlDeviceGetHandleByIndex_v2")]
     static extern int nvmlDeviceGetHandleByIndex_v2(uint i, out IntPtr d);
     [DllImport("nvml.dll", EntryPoint="nvmlDeviceGetName")]
-    static extern int nvmlDeviceGetName(IntPtr d, System.Text.StringBuilder s, uint len);
+    static extern int nvmlDeviceGetName(IntPtr d, StringBuilder s, uint len);
     [DllImport("nvml.dll", EntryPoint="nvmlDeviceGetTemperature")]
     static extern int nvmlDeviceGetTemperature(IntPtr d, int sensor, out uint t);
     [DllImport("nvml.dll", EntryPoint="nvmlDeviceGetPowerUsage")]
@@ -208,7 +208,7 @@ internal class PCKontrol
     static void GpuGucLimiti()
     {
         if (!NvmlBaslat()) return;
-        System.Text.StringBuilder sb = new System.Text.StringBuilder(96);
+        StringBuilder sb = new StringBuilder(96);
         string ad = "";
         try { if (nvmlDeviceGetName(NvGpu, sb, 96) == 0) ad = sb.ToString(); } catch { }
 
@@ -355,33 +355,33 @@ internal class PCKontrol
         bool nv = NvmlBaslat();
         bool ac = AcGucunde();
 
-        System.Console.WriteLine();
-        System.Console.ForegroundColor = ConsoleColor.DarkGray;
-        System.Console.WriteLine("  Guvenlik: hicbir ayar degistirilmez, diske yazilmaz, hiz asirtma yapilmaz.");
-        System.Console.WriteLine("  Bu test bir oyun oynamakla ayni yuku olusturur. Islemci kendini korur.");
-        System.Console.WriteLine("  Istedigin an ESC ile durdurabilirsin. GPU 90 C'yi gecerse otomatik durur.");
-        System.Console.ResetColor();
+        Console.WriteLine();
+        Console.ForegroundColor = ConsoleColor.DarkGray;
+        Console.WriteLine("  Guvenlik: hicbir ayar degistirilmez, diske yazilmaz, hiz asirtma yapilmaz.");
+        Console.WriteLine("  Bu test bir oyun oynamakla ayni yuku olusturur. Islemci kendini korur.");
+        Console.WriteLine("  Istedigin an ESC ile durdurabilirsin. GPU 90 C'yi gecerse otomatik durur.");
+        Console.ResetColor();
 
         if (!ac)
         {
-            System.Console.ForegroundColor = ConsoleColor.Yellow;
-            System.Console.WriteLine();
-            System.Console.WriteLine("  [!] Cihaz PRIZE TAKILI DEGIL. Windows bataryada islemci hizini kisar.");
-            System.Console.WriteLine("      Bu haldeki olcum termal kisitlamayi degil, guc tasarrufunu olcer.");
-            System.Console.WriteLine("      Sarj aletini takip oyle devam et.");
-            System.Console.ResetColor();
+            Console.ForegroundColor = ConsoleColor.Yellow;
+            Console.WriteLine();
+            Console.WriteLine("  [!] Cihaz PRIZE TAKILI DEGIL. Windows bataryada islemci hizini kisar.");
+            Console.WriteLine("      Bu haldeki olcum termal kisitlamayi degil, guc tasarrufunu olcer.");
+            Console.WriteLine("      Sarj aletini takip oyle devam et.");
+            Console.ResetColor();
         }
         if (sadeceIzle)
         {
-            System.Console.ForegroundColor = ConsoleColor.Yellow;
-            System.Console.WriteLine();
-            System.Console.WriteLine("  SIMDI bir oyun veya benchmark baslat. Ben sadece olcuyorum.");
-            System.Console.ResetColor();
+            Console.ForegroundColor = ConsoleColor.Yellow;
+            Console.WriteLine();
+            Console.WriteLine("  SIMDI bir oyun veya benchmark baslat. Ben sadece olcuyorum.");
+            Console.ResetColor();
         }
-        System.Console.WriteLine();
-        System.Console.Write("  Baslatmak icin ENTER, vazgecmek icin ESC: ");
-        ConsoleKeyInfo giris = System.Console.ReadKey();
-        System.Console.WriteLine();
+        Console.WriteLine();
+        Console.Write("  Baslatmak icin ENTER, vazgecmek icin ESC: ");
+        ConsoleKeyInfo giris = Console.ReadKey();
+        Console.WriteLine();
         if (giris.Key == ConsoleKey.Escape)
         {
             W("  Test atlandi.", ConsoleColor.Gray);
@@ -448,14 +448,14 @@ internal class PCKontrol
                 if (gT >= 90)
                 {
                     kesildi = true;
-                    System.Console.WriteLine();
+                    Console.WriteLine();
                     W("  [!] GPU 90 C'yi gecti - test guvenlik icin durduruldu.", ConsoleColor.Red);
                     break;
                 }
             }
 
             int kalan = saniye - (int)(DateTime.Now - baslangic).TotalSeconds;
-            System.Console.Write(
+            Console.Write(
                 "\r  " + kalan.ToString().PadLeft(3) + " sn kaldi | CPU " +
                 frek.ToString("0") + " MHz" +
                 (acpi>0 ? " " + acpi.ToString("0") + "C" : "") +
@@ -463,20 +463,20 @@ internal class PCKontrol
                 "        ");
 
             // ESC ile durdur
-            if (System.Console.KeyAvailable)
+            if (Console.KeyAvailable)
             {
-                ConsoleKeyInfo k = System.Console.ReadKey(true);
-                if (k.Key == ConsoleKey.Escape) { kesildi = true; System.Console.WriteLine(); W("  Test ESC ile durduruldu.", ConsoleColor.Gray); break; }
+                ConsoleKeyInfo k = Console.ReadKey(true);
+                if (k.Key == ConsoleKey.Escape) { kesildi = true; Console.WriteLine(); W("  Test ESC ile durduruldu.", ConsoleColor.Gray); break; }
             }
         }
 
         YukDur = true;
         foreach (Thread th in isci) { try { th.Join(500); } catch { } }
-        System.Console.WriteLine();
+        Console.WriteLine();
         Thread.Sleep(400);
 
         // ---------------- Sonuc yorumlama ----------------
-        System.Console.WriteLine();
+        Console.WriteLine();
         Rapor.Add("");
 
         if (sadeceIzle)
@@ -553,7 +553,7 @@ internal class PCKontrol
                 TestDurumu.Add("CPU yuk testi   : YAPILDI - kisitlama yok");
             }
         }
-        System.Console.WriteLine();
+        Console.WriteLine();
         Rapor.Add("");
 
         // ---------------- GPU ----------------
