@@ -586,8 +586,6 @@ internal class PCKontrol
         if (kesildi) Not("Yuk testi tamamlanmadan durduruldu - sonuclar eksik olabilir");
     }
 
-    // ----------------------------------------------------------------
-
     // ---------------- Rapor altyapisi ----------------
     static List<string> Rapor   = new List<string>();
     static List<string> Kritik  = new List<string>();   // donanim arizasi
