@@ -6,7 +6,7 @@ using System.Text;
 using Xunit;
 using static Makine;
 
-// Is 1 (baslangic), 12 (sonuc) ve 13 (kaydedilen rapor)
+// Baslangic, sonuc ve kaydedilen rapor
 public class BaslangicVeSonucTests
 {
     [Fact]

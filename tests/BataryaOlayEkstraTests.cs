@@ -1,7 +1,7 @@
 using Xunit;
 using static Makine;
 
-// Is 7 (batarya), 8 (olay gunlugu), 9 (ek kontroller)
+// Batarya, olay gunlugu ve ek kontroller
 public class BataryaOlayEkstraTests
 {
     static string Batarya(int tasarim, int simdi, int dongu)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Xunit;
 using static Makine;
 
-// Is 6: diskler (NVMe log, ATA SMART, bolumler, toplam boyut)
+// Diskler (NVMe log, ATA SMART, bolumler, toplam boyut)
 public class DiskTests
 {
     static string Disk(int index, string model, long gb, string pnp)

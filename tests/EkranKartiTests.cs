@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using static Makine;
 
-// Is 5: ekran karti, ekran ve NVML'den guc limiti (TGP)
+// Ekran karti, ekran ve NVML'den guc limiti (TGP)
 public class EkranKartiTests
 {
     static string Kart(string ad, int gun, string ekran, int hata)

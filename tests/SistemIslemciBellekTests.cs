@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using static Makine;
 
-// Is 2 (sistem), 3 (islemci), 4 (bellek)
+// Sistem, islemci ve bellek
 public class SistemIslemciBellekTests
 {
     const string Lisans = "string ApplicationID = 55c92734-d682-4d71-983e-d6ec3f16059f";

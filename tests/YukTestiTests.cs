@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Xunit;
 using static Makine;
 
-// Is 10 (yuk testi, 180 sn) ve 11 (izleme, 300 sn): siniflar ayri, yan yana kosarlar.
+// Yuk testi (180 sn) ve izleme (300 sn): siniflar ayri, yan yana kosarlar.
 static class Yuk
 {
     public static string Cpu(int yuzde, int pilDurumu)
